@@ -15,25 +15,19 @@ public static class JobDefOf
 }
 
 public enum StoragePriority { Unstored, Normal }
-public interface IHaulDestination { IntVec3 Position { get; } StoragePriority Priority { get; } bool Accepts(Thing t); }
+public interface IHaulDestination { }
 
-// A storage area on a map that accepts things of the listed defs.
-public class StorageArea : IHaulDestination
-{
-    public IntVec3 Position { get; set; }
-    public StoragePriority Priority { get; set; } = StoragePriority.Normal;
-    public List<ThingDef> allowedDefs = new();
-    public bool Accepts(Thing t) => allowedDefs.Contains(t.def);
-}
+// A storage area on a map, at normal priority, that accepts things of the listed defs.
+public class StorageArea : IHaulDestination { public IntVec3 Position; public List<ThingDef> allowedDefs = new(); }
 
 public static class StoreUtility
 {
-    // Finds the map's highest-priority storage above currentPriority that accepts t.
+    // Finds storage on the map that accepts t, when normal priority is above currentPriority.
     public static bool TryFindBestBetterStorageFor(Thing t, Pawn carrier, Map map, StoragePriority currentPriority,
         Faction faction, out IntVec3 foundCell, out IHaulDestination haulDestination, bool needAccurateResult)
     {
-        haulDestination = map.haulDestinations.Where(d => d.Priority > currentPriority && d.Accepts(t)).OrderByDescending(d => d.Priority).FirstOrDefault();
-        foundCell = haulDestination?.Position ?? default;
-        return haulDestination != null;
+        var found = map.haulDestinations.FirstOrDefault(d => StoragePriority.Normal > currentPriority && d.allowedDefs.Contains(t.def));
+        (foundCell, haulDestination) = (found?.Position ?? default, found);
+        return found != null;
     }
 }

@@ -9,9 +9,5 @@ public class Pawn_JobTracker
 {
     public Job curJob;
     // Ends the current job with the given condition and makes the new job current.
-    public void StartJob(Job newJob, JobCondition lastJobEndCondition)
-    {
-        if (curJob != null) curJob.endCondition = lastJobEndCondition;
-        curJob = newJob;
-    }
+    public void StartJob(Job newJob, JobCondition lastJobEndCondition) { if (curJob != null) curJob.endCondition = lastJobEndCondition; curJob = newJob; }
 }

@@ -12,7 +12,7 @@ public class Def { public string defName, label; }
 public class ThingCategoryDef : Def { }
 public class JobDef : Def { }
 public class MessageTypeDef : Def { }
-public struct IntVec3 { public int x, z; }
+public struct IntVec3 { }
 public class ThingDef : Def { public List<ThingCategoryDef> thingCategories; public bool IsDrug, IsIngestible, IsWeapon; }
 
 public class Thing
@@ -38,32 +38,16 @@ public class Pawn : Thing
 public class Pawn_InventoryTracker { public List<Thing> innerContainer = new(); }
 public class MapPawns { public List<Pawn> FreeColonistsSpawned = new(); }
 public class TickManager { public int TicksGame; }
-public class Map { public MapPawns mapPawns = new(); public List<IHaulDestination> haulDestinations = new(); }
+public class Map { public MapPawns mapPawns = new(); public List<StorageArea> haulDestinations = new(); }
+public class Game { public TickManager tickManager = new(); public List<Map> Maps = new(); public Game() => Find.Game = this; }
 
-public class Game
-{
-    public TickManager tickManager = new();
-    public List<Map> Maps = new();
-    public Game() => Find.Game = this;
-}
+public static class Find { public static Game Game; public static TickManager TickManager => Game.tickManager; public static List<Map> Maps => Game.Maps; }
 
-public static class Find
-{
-    public static Game Game;
-    public static TickManager TickManager => Game.tickManager;
-    public static List<Map> Maps => Game.Maps;
-}
+public abstract class GameComponent : IExposable { public virtual void GameComponentTick() { } public virtual void ExposeData() { } }
+public abstract class ModSettings : IExposable { public virtual void ExposeData() { } }
+public class ModContentPack { }
 
-public abstract class GameComponent : IExposable
-{
-    public virtual void GameComponentTick() { }
-    public virtual void ExposeData() { }
-}
-
-public static class Messages
-{
-    public static void Message(string text, Thing lookTarget, MessageTypeDef def, bool historical) => Console.WriteLine($"[{def.defName}] {text}");
-}
+public static class Messages { public static void Message(string text, Thing lookTarget, MessageTypeDef def, bool historical) => Console.WriteLine($"[{def.defName}] {text}"); }
 
 public enum LookMode { Value }
 
@@ -74,7 +58,6 @@ public static class Scribe
     internal static XElement node;
     public static void Save(IExposable obj, string path) { (saving, node) = (true, new XElement("saved")); obj.ExposeData(); node.Save(path); }
     public static void Load(IExposable obj, string path) { (saving, node) = (false, XElement.Load(path)); obj.ExposeData(); }
-    internal static T Parse<T>(string text) => (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
 }
 
 public static class Scribe_Values
@@ -82,21 +65,18 @@ public static class Scribe_Values
     public static void Look<T>(ref T value, string label, T defaultValue)
     {
         if (Scribe.saving) Scribe.node.Add(new XElement(label, value));
-        else value = Scribe.node.Element(label) is { } e ? Scribe.Parse<T>(e.Value) : defaultValue;
+        else value = Scribe.node.Element(label) is { } e ? (T)Convert.ChangeType(e.Value, typeof(T), CultureInfo.InvariantCulture) : defaultValue;
     }
 }
 
 public static class Scribe_Collections
 {
-    public static void Look<K, V>(ref Dictionary<K, V> dict, string label, LookMode keyLookMode, LookMode valueLookMode)
+    public static void Look(ref Dictionary<int, int> dict, string label, LookMode keyLookMode, LookMode valueLookMode)
     {
         if (Scribe.saving) Scribe.node.Add(new XElement(label, dict.Select(p => new XElement("li", new XAttribute("key", p.Key), p.Value))));
-        else dict = Scribe.node.Element(label)?.Elements("li").ToDictionary(e => Scribe.Parse<K>((string)e.Attribute("key")), e => Scribe.Parse<V>(e.Value));
+        else dict = Scribe.node.Element(label)?.Elements("li").ToDictionary(e => (int)e.Attribute("key"), e => (int)e);
     }
 }
-
-public abstract class ModSettings : IExposable { public virtual void ExposeData() { } }
-public class ModContentPack { }
 
 public abstract class Mod
 {
@@ -112,18 +92,16 @@ public abstract class Mod
     }
 
     public void WriteSettings() => Scribe.Save(settings, SettingsFile);
-    public virtual string SettingsCategory() => "";
-    public virtual void DoSettingsWindowContents(Rect inRect) { }
+    public abstract string SettingsCategory();
+    public abstract void DoSettingsWindowContents(Rect inRect);
 }
 
-// Shows each row as a line of text. The host gives the player's input, each taken once: the values
-// sliders are dragged to, by their place in the window, and the labels clicked.
+// Shows each row as a line of text; takes the host's input once: slider drags by place, clicks by label.
 public class Listing_Standard
 {
     public static Dictionary<int, float> SliderDrags = new();
     public static HashSet<string> Clicks = new();
     int slider;
-
     public void Begin(Rect rect) => slider = 0;
     public void End() { }
     public void Gap(float height) { }
@@ -132,20 +110,10 @@ public class Listing_Standard
     public float Slider(float value, float min, float max)
     {
         if (SliderDrags.TryGetValue(slider, out float dragged) && SliderDrags.Remove(slider)) value = Math.Max(min, Math.Min(max, dragged));
-        slider++;
-        Console.WriteLine($"  slider: {value} ({min} to {max})");
+        Console.WriteLine($"  slider {slider++}: {value} ({min} to {max})");
         return value;
     }
 
-    public void CheckboxLabeled(string label, ref bool checkOn)
-    {
-        if (Clicks.Remove(label)) checkOn = !checkOn;
-        Console.WriteLine($"[{(checkOn ? "x" : " ")}] {label}");
-    }
-
-    public bool ButtonText(string label, string highlightTag, float widthPct)
-    {
-        Console.WriteLine($"({label})");
-        return Clicks.Remove(label);
-    }
+    public void CheckboxLabeled(string label, ref bool checkOn) => Console.WriteLine($"[{((checkOn ^= Clicks.Remove(label)) ? "x" : " ")}] {label}");
+    public bool ButtonText(string label, string highlightTag, float widthPct) { Console.WriteLine($"({label})"); return Clicks.Remove(label); }
 }
