@@ -30,7 +30,7 @@ for (int tick = 0; tick <= 65000; tick++)
     Find.TickManager.TicksGame = tick;
     component.GameComponentTick();
     if (ann.CurJob is not { } job) continue;
-    Console.WriteLine($"tick {tick}: Ann {job.def.defName} {job.targetA.LabelShort}, Bob {bob.CurJob?.def.defName ?? "no job"}");
+    Console.WriteLine($"tick {tick}: Ann {job.def.defName}, Bob {bob.CurJob?.def.defName ?? "no job"}");
     (ann.jobs.curJob, ann.inventory.innerContainer) = (null, new());
 }
 

@@ -44,7 +44,7 @@ namespace PocketCleaner
         private void TryCleanPockets(Pawn pawn, int currentTick)
         {
             if (pawn.inventory == null || pawn.inventory.innerContainer.Count == 0
-                || pawn.Downed || pawn.InMentalState || IsActivelyHauling(pawn))
+                || pawn.Downed || pawn.InMentalState || pawn.Drafted || IsActivelyHauling(pawn))
                 return;
             if (PocketCleanerMod.Settings.onlyWhenIdle && pawn.CurJob != null)
                 return;
@@ -65,7 +65,7 @@ namespace PocketCleaner
             }
 
             if (toHaul != null)
-                pawn.jobs.StartJob(JobMaker.MakeJob(JobDefOf.UnloadInventory, toHaul[0]), JobCondition.InterruptForced);
+                pawn.jobs.StartJob(JobMaker.MakeJob(JobDefOf.UnloadYourInventory), JobCondition.InterruptForced);
 
             if (noStorage != null && PocketCleanerMod.Settings.showNoStorageWarnings)
             {
@@ -86,7 +86,7 @@ namespace PocketCleaner
         {
             if (pawn.CurJob == null) return false;
             var d = pawn.CurJob.def;
-            return d == JobDefOf.HaulToCell || d == JobDefOf.HaulToContainer || d == JobDefOf.UnloadInventory
+            return d == JobDefOf.HaulToCell || d == JobDefOf.HaulToContainer || d == JobDefOf.UnloadInventory || d == JobDefOf.UnloadYourInventory
                 || d.defName == "CarryToCell" || d.defName == "CarryToPrisonerBed" || d.defName == "CarryToSickbed";
         }
 

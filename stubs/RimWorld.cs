@@ -11,7 +11,7 @@ public static class MessageTypeDefOf { public static MessageTypeDef CautionInput
 public static class JobDefOf
 {
     public static JobDef HaulToCell = new() { defName = "HaulToCell" }, HaulToContainer = new() { defName = "HaulToContainer" },
-        UnloadInventory = new() { defName = "UnloadInventory" };
+        UnloadInventory = new() { defName = "UnloadInventory" }, UnloadYourInventory = new() { defName = "UnloadYourInventory" };
 }
 
 public enum StoragePriority { Unstored, Normal }

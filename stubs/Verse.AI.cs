@@ -2,8 +2,8 @@
 namespace Verse.AI;
 
 public enum JobCondition { None, InterruptForced }
-public class Job { public JobDef def; public Thing targetA; public JobCondition endCondition; }
-public static class JobMaker { public static Job MakeJob(JobDef def, Thing targetA) => new() { def = def, targetA = targetA }; }
+public class Job { public JobDef def; public JobCondition endCondition; }
+public static class JobMaker { public static Job MakeJob(JobDef def) => new() { def = def }; }
 
 public class Pawn_JobTracker
 {

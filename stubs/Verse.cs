@@ -28,7 +28,7 @@ public class Pawn : Thing
     public string name;
     public Map Map;
     public Faction Faction;
-    public bool Downed, InMentalState;
+    public bool Downed, InMentalState, Drafted;
     public Pawn_InventoryTracker inventory = new();
     public Pawn_JobTracker jobs = new();
     public Job CurJob => jobs.curJob;

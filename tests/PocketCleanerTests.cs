@@ -44,14 +44,15 @@ public class PocketCleanerTests : IDisposable
     }
 
     [Fact]
-    public void ScanSendsColonistToUnloadTheFirstStorableItem()
+    public void ScanSendsColonistButNotADraftedOneToUnloadStorableItems()
     {
         // A raw resource passes before the type checks.
         (steel.IsIngestible, steel.thingCategories) = (true, new() { new ThingCategoryDef { defName = "ResourcesRaw" } });
         var pawn = Colonist("Ann", rock, steel);
+        Colonist("Bob", steel).Drafted = true;
         TickAt(0);
-        Assert.Same(JobDefOf.UnloadInventory, pawn.CurJob.def);
-        Assert.Same(pawn.inventory.innerContainer[1], pawn.CurJob.targetA);
+        Assert.Same(JobDefOf.UnloadYourInventory, pawn.CurJob.def);
+        Assert.Null(map.mapPawns.FreeColonistsSpawned[1].CurJob);
     }
 
     [Theory, InlineData(true, 59999, false), InlineData(true, 60000, true), InlineData(false, 60000, false)]
