@@ -49,10 +49,11 @@ public class PocketCleanerTests : IDisposable
         // A raw resource passes before the type checks.
         (steel.IsIngestible, steel.thingCategories) = (true, new() { new ThingCategoryDef { defName = "ResourcesRaw" } });
         var pawn = Colonist("Ann", rock, steel);
-        Colonist("Bob", steel).Drafted = true;
+        var drafted = Colonist("Bob", steel);
+        drafted.Drafted = true;
         TickAt(0);
         Assert.Same(JobDefOf.UnloadYourInventory, pawn.CurJob.def);
-        Assert.Null(map.mapPawns.FreeColonistsSpawned[1].CurJob);
+        Assert.Null(drafted.CurJob);
     }
 
     [Theory, InlineData(true, 59999, false), InlineData(true, 60000, true), InlineData(false, 60000, false)]
