@@ -20,7 +20,7 @@ namespace PocketCleaner
         /// <summary>
         /// The minimum gap between warnings for one pawn, in ticks, which is one in-game day.
         /// </summary>
-        private const int NotifyCooldown = 60000;
+        private const int NotifyCooldown = GenDate.TicksPerDay;
         /// <summary>
         /// Maps each pawn's thingIDNumber to the tick of its last no-storage warning.
         /// </summary>

@@ -5,7 +5,7 @@ namespace RimWorld;
 
 public class Faction { }
 public class Apparel : Thing { }
-public static class GenDate { public const int TicksPerHour = 2500; }
+public static class GenDate { public const int TicksPerHour = 2500, TicksPerDay = 60000; }
 public static class MessageTypeDefOf { public static MessageTypeDef CautionInput = new() { defName = "CautionInput" }; }
 
 public static class JobDefOf
